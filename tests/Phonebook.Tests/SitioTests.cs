@@ -1,0 +1,175 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Solvivex.Phonebook.Company.Negocios;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Phonebook.Tests
+{
+    /// <summary>
+    /// Pruebas por HTTP contra el sitio iniciado con scripts/start.sh (PHONEBOOK_URL).
+    /// </summary>
+    public class SitioTests
+    {
+        private static Dictionary<string, string> Campos(params string[] pares)
+        {
+            var campos = new Dictionary<string, string>();
+            for (int i = 0; i < pares.Length; i += 2)
+                campos[pares[i]] = pares[i + 1];
+            return campos;
+        }
+
+        private static string Unico(string nombre)
+        {
+            return nombre + " " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
+        }
+
+        /// <summary>El campo de texto de la fila en edicion de la grilla que muestra valor.</summary>
+        private static string CampoConValor(Navegador b, string grilla, string valor)
+        {
+            return Regex.Match(b.Html, "<input(?=[^>]*value=\"" + Regex.Escape(valor) + "\")[^>]*name=\"([^\"]*\\$" + grilla + "\\$[^\"]*)\"").Groups[1].Value;
+        }
+
+        /// <summary>El indice de la fila de la grilla que muestra texto.</summary>
+        private static string Fila(Navegador b, string texto)
+        {
+            return Regex.Match(b.Html, "<tr[^>]*>(?:(?!</tr>).)*?" + Regex.Escape(texto) + "(?:(?!</tr>).)*?Edit\\$(\\d+)", RegexOptions.Singleline).Groups[1].Value;
+        }
+
+        [Fact]
+        public void IngresoCorrectoMuestraUsuarioYMenuDelRol()
+        {
+            var b = Navegador.Ingresar("admin", "admin");
+
+            Assert.EndsWith("/default.aspx", b.Url);
+            Assert.Contains("id=\"ctl00_lblUsuario\">admin<", b.Html);
+            foreach (var entrada in new[] { "Directorio", "Contactos", "Areas", "Cargos", "Ubicaciones", "Roles", "Usuarios", "Accesos" })
+                Assert.Contains(entrada, b.Texto);
+        }
+
+        [Fact]
+        public void IngresoIncorrectoOVacioMuestraAlerta()
+        {
+            foreach (var clave in new[] { "mala", "" })
+            {
+                var b = Navegador.Ingresar("admin", clave);
+                Assert.Contains("/login.aspx", b.Url);
+                Assert.Equal("Usuario incorrecto por favor vuelvalo a intentar :(", b.Alerta);
+            }
+        }
+
+        [Fact]
+        public void CerrarSesionYPaginaSinSesionVanAlLogin()
+        {
+            var b = Navegador.Ingresar("admin", "admin").Enlace("Cerrar sesión");
+            Assert.EndsWith("/login.aspx", b.Url);
+
+            b.Get("/frmGestionArea.aspx");
+            Assert.Contains("/login.aspx?ReturnUrl=", b.Url);
+        }
+
+        [Fact]
+        public void RolSinAccesoNoVeLaPagina()
+        {
+            var b = Navegador.Ingresar("agenda", "agenda");
+            Assert.DoesNotContain("Areas", b.Texto);
+
+            b.Get("/frmGestionArea.aspx");
+            Assert.DoesNotContain("txbNombre", b.Html);
+        }
+
+        [Fact]
+        public void ContactoNuevoConFotoSeBuscaEditaYElimina()
+        {
+            var nombre = Unico("Ana Torres");
+            var b = Navegador.Ingresar("admin", "admin").Get("/frmGestionAgenda.aspx").Enviar(Campos(), "btnNuevo");
+            var codigo = Regex.Match(b.Html, "lblCodigo\">(\\d+)<").Groups[1].Value;
+            Assert.Equal(new Agenda().GetCodigoOfAgendaNext(), codigo);
+
+            b.Evento("ddlArea", "", Campos("ddlArea", "1"));
+            b.Enviar(Campos("txbNombre", nombre, "ddlCargo", "1", "ddlUbicacion", "1", "txbLineaDirecta", "4445566"), "btnGuardar", "fuFoto", ImagenUtilTests.Png(300, 200));
+            Assert.Equal("Se guardo con éxito :)", b.Alerta);
+            using (var foto = Image.FromStream(new MemoryStream(b.Bytes("/img/" + codigo + ".jpg"))))
+                Assert.Equal(new Size(160, 160), foto.Size);
+
+            var d = Navegador.Ingresar("admin", "admin").Enviar(Campos("txbCriterio", nombre), "btnBuscar");
+            Assert.Contains(nombre, d.Texto);
+            Assert.Contains("img/" + codigo + ".jpg", d.Html);
+            Assert.Contains("4445566", d.Texto);
+            d.Evento("rbtnArea", "", Campos("rbtnBusqueda", "rbtnArea")).Enviar(Campos("ddlArea", "1"), "btnBuscarArea");
+            Assert.Contains(nombre, d.Texto);
+
+            var agenda = Navegador.Ingresar("agenda", "agenda").Enviar(Campos("txbCriterio", nombre), "btnBuscar");
+            Assert.Contains(nombre, agenda.Texto);
+            Assert.DoesNotContain("4445566", agenda.Texto);
+            Assert.DoesNotContain("Línea directa", agenda.Texto);
+
+            b.Enviar(Campos("txbBuscar", nombre), "btnBuscar").Evento("gvAgenda", "Edit$0");
+            b.Enlace("Actualizar", Campos(CampoConValor(b, "gvAgenda", nombre), nombre + " B"));
+            Assert.Equal("Modificacion relizada con éxito :)", b.Alerta);
+            Assert.Contains(nombre + " B", b.Texto);
+
+            b.Evento("gvAgenda", "Delete$0");
+            Assert.Equal("Se elimino con exito :)", b.Alerta);
+            Assert.Empty(new Agenda().GetAgendasAll(nombre));
+        }
+
+        [Fact]
+        public void BusquedasSinDatosMuestranAlerta()
+        {
+            var d = Navegador.Ingresar("admin", "admin").Enviar(Campos("txbCriterio", " "), "btnBuscar");
+            Assert.Equal("Porfavor ingrese un criterio de busqueda valido :)", d.Alerta);
+
+            var b = Navegador.Ingresar("admin", "admin").Get("/frmGestionAgenda.aspx").Enviar(Campos(), "btnNuevo").Enviar(Campos("txbNombre", ""), "btnGuardar");
+            Assert.Equal("Revice los datos requeridos para guardar la agenda", b.Alerta);
+
+            var a = Navegador.Ingresar("admin", "admin").Get("/frmGestionArea.aspx").Enviar(Campos("txbNombre", ""), "btnGuardar");
+            Assert.Equal("Nombre del Area requerido", a.Alerta);
+        }
+
+        [Theory]
+        [InlineData("/frmGestionArea.aspx", "gvArea")]
+        [InlineData("/frmGestionCargo.aspx", "gvCargo", "ddlArea", "1")]
+        [InlineData("/frmGestionUbicacion.aspx", "gvUbicacion")]
+        [InlineData("/frmGestionRol.aspx", "gv")]
+        [InlineData("/frmGestionUsuario.aspx", "gv", "txbClave", "clave", "ddlRol", "2")]
+        public void MantenimientoAgregaYEditaEnLaGrilla(string pagina, string grilla, params string[] otros)
+        {
+            var nombre = Unico("Nuevo");
+            var b = Navegador.Ingresar("admin", "admin").Get(pagina);
+            var codigo = Regex.Match(b.Html, "lblCodigo\">(\\d+)<").Groups[1].Value;
+
+            var alta = Campos(otros);
+            alta["txbNombre"] = nombre;
+            b.Enviar(alta, "btnGuardar");
+            Assert.Equal("Guardado con éxito :)", b.Alerta);
+            Assert.Contains(codigo + " " + nombre, b.Texto);
+
+            b.Evento(grilla, "Edit$" + Fila(b, nombre));
+            b.Enlace("Actualizar", Campos(CampoConValor(b, grilla, nombre), nombre + " B"));
+            Assert.Null(b.Alerta);
+            Assert.Contains(nombre + " B", b.Texto);
+        }
+
+        [Fact]
+        public void AccesosDelRolCambianSuMenu()
+        {
+            var b = Navegador.Ingresar("admin", "admin").Get("/frmGestionAccesos.aspx").Evento("ddlRol", "", Campos("ddlRol", "2"));
+            var ids = string.Join("\n", new[] { "Mantenimiento", "Areas" }.Select(t => Regex.Match(b.Html, "value=\"(\\d+)\">" + t + "<").Groups[1].Value));
+
+            b.Enviar(Campos("lbAccesosDisponibles", ids), "btnDerecha").Enviar(Campos(), "btnRegistrar");
+            Assert.Equal("Se registro correctamente :)", b.Alerta);
+            var agenda = Navegador.Ingresar("agenda", "agenda");
+            Assert.Contains("Areas", agenda.Texto);
+            Assert.Contains("txbNombre", agenda.Get("/frmGestionArea.aspx").Html);
+
+            b.Enviar(Campos("lbAccesosAsociados", ids), "btnIzquierda").Enviar(Campos(), "btnRegistrar");
+            Assert.Equal("Se registro correctamente :)", b.Alerta);
+            Assert.DoesNotContain("Areas", Navegador.Ingresar("agenda", "agenda").Texto);
+        }
+    }
+}
