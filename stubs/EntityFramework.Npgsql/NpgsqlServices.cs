@@ -46,7 +46,6 @@ namespace EntityFramework.Npgsql
                 case PrimitiveTypeKind.Boolean: return "bool";
                 case PrimitiveTypeKind.Int16: return "int2";
                 case PrimitiveTypeKind.Int32: return "int4";
-                case PrimitiveTypeKind.Int64: return "int8";
                 case PrimitiveTypeKind.String: return "text";
                 default: throw new NotSupportedException("Tipo no soportado: " + kind);
             }

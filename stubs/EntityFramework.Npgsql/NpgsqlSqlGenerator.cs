@@ -48,11 +48,6 @@ namespace EntityFramework.Npgsql
             return prefix == "" ? leaf : leaf == "" ? prefix : prefix + "." + leaf;
         }
 
-        private static string Column(string path)
-        {
-            return path == "" ? "value" : path;
-        }
-
         private static string Table(DbExpressionBinding target)
         {
             var set = ((DbScanExpression)target.Expression).Target;
@@ -66,7 +61,6 @@ namespace EntityFramework.Npgsql
                 case PrimitiveTypeKind.Boolean: return DbType.Boolean;
                 case PrimitiveTypeKind.Int16: return DbType.Int16;
                 case PrimitiveTypeKind.Int32: return DbType.Int32;
-                case PrimitiveTypeKind.Int64: return DbType.Int64;
                 case PrimitiveTypeKind.String: return DbType.String;
                 default: throw new NotSupportedException(type.EdmType.Name);
             }
@@ -98,21 +92,9 @@ namespace EntityFramework.Npgsql
                     return From(sorted.Input) + OrderBy(sorted.SortOrder) + " LIMIT " + Scalar(limit.Limit);
                 case DbLimitExpression limit:
                     return "SELECT * FROM (" + Relational(limit.Argument) + ") AS \"limit\" LIMIT " + Scalar(limit.Limit);
-                case DbSkipExpression skip:
-                    return From(skip.Input) + OrderBy(skip.SortOrder) + " OFFSET " + Scalar(skip.Count);
-                case DbDistinctExpression distinct:
-                    return "SELECT DISTINCT * FROM (" + Relational(distinct.Argument) + ") AS \"distinct\"";
-                case DbJoinExpression join:
-                    var kind = join.ExpressionKind == DbExpressionKind.InnerJoin ? " INNER JOIN " : join.ExpressionKind == DbExpressionKind.LeftOuterJoin ? " LEFT OUTER JOIN " : " FULL OUTER JOIN ";
+                case DbJoinExpression join when join.ExpressionKind == DbExpressionKind.InnerJoin:
                     return "SELECT " + Flatten(join.Left) + ", " + Flatten(join.Right) + " FROM (" + Relational(join.Left.Expression) + ") AS " + Q(join.Left.VariableName)
-                        + kind + "(" + Relational(join.Right.Expression) + ") AS " + Q(join.Right.VariableName) + " ON " + Scalar(join.JoinCondition);
-                case DbCrossJoinExpression cross:
-                    return "SELECT " + string.Join(", ", cross.Inputs.Select(Flatten)) + " FROM "
-                        + string.Join(" CROSS JOIN ", cross.Inputs.Select(i => "(" + Relational(i.Expression) + ") AS " + Q(i.VariableName)));
-                case DbApplyExpression apply:
-                    return "SELECT " + Flatten(apply.Input) + ", " + Flatten(apply.Apply) + " FROM (" + Relational(apply.Input.Expression) + ") AS " + Q(apply.Input.VariableName)
-                        + (apply.ExpressionKind == DbExpressionKind.CrossApply ? " CROSS JOIN LATERAL (" : " LEFT OUTER JOIN LATERAL (")
-                        + Relational(apply.Apply.Expression) + ") AS " + Q(apply.Apply.VariableName) + (apply.ExpressionKind == DbExpressionKind.CrossApply ? "" : " ON TRUE");
+                        + " INNER JOIN (" + Relational(join.Right.Expression) + ") AS " + Q(join.Right.VariableName) + " ON " + Scalar(join.JoinCondition);
                 default:
                     throw new NotSupportedException(e.ExpressionKind.ToString());
             }
@@ -131,7 +113,7 @@ namespace EntityFramework.Npgsql
         /// <summary>The columns of one join input, renamed with the input's name in front.</summary>
         private string Flatten(DbExpressionBinding input)
         {
-            return string.Join(", ", Leaves(input.VariableType).Select(l => Q(input.VariableName) + "." + Q(Column(l)) + " AS " + Q(Join(input.VariableName, l))));
+            return string.Join(", ", Leaves(input.VariableType).Select(l => Q(input.VariableName) + "." + Q(l) + " AS " + Q(Join(input.VariableName, l))));
         }
 
         /// <summary>The select items of a projection, a row flattened into one item a column.</summary>
@@ -142,10 +124,7 @@ namespace EntityFramework.Npgsql
                 var properties = ((StructuralType)e.ResultType.EdmType).Members;
                 return instance.Arguments.SelectMany((a, i) => Items(a, Join(name, properties[i].Name)));
             }
-            if (e.ResultType.EdmType is PrimitiveType)
-                return new[] { Scalar(e) + " AS " + Q(Column(name)) };
-            var path = Path(e, out var variable);
-            return Leaves(e.ResultType).Select(l => Q(variable) + "." + Q(Column(Join(path, l))) + " AS " + Q(Column(Join(name, l))));
+            return new[] { Scalar(e) + " AS " + Q(name) };
         }
 
         /// <summary>The column path of a chain of property reads over a variable.</summary>
@@ -169,9 +148,8 @@ namespace EntityFramework.Npgsql
             switch (e)
             {
                 case DbPropertyExpression _:
-                case DbVariableReferenceExpression _:
                     var path = Path(e, out var variable);
-                    return Q(variable) + "." + Q(Column(path));
+                    return Q(variable) + "." + Q(path);
                 case DbConstantExpression constant:
                     return Parameter(constant.Value, constant.ResultType);
                 case DbNullExpression _:
@@ -187,13 +165,8 @@ namespace EntityFramework.Npgsql
                     return "(" + Scalar(and.Left) + " AND " + Scalar(and.Right) + ")";
                 case DbOrExpression or:
                     return "(" + Scalar(or.Left) + " OR " + Scalar(or.Right) + ")";
-                case DbNotExpression not:
-                    return "(NOT " + Scalar(not.Argument) + ")";
                 case DbIsNullExpression isNull:
                     return "(" + Scalar(isNull.Argument) + " IS NULL)";
-                case DbCaseExpression @case:
-                    return "(CASE" + string.Concat(@case.When.Select((w, i) => " WHEN " + Scalar(w) + " THEN " + Scalar(@case.Then[i])))
-                        + " ELSE " + Scalar(@case.Else) + " END)";
                 case DbCastExpression cast:
                     return "CAST(" + Scalar(cast.Argument) + " AS " + NpgsqlProviderManifest.StoreTypeName(((PrimitiveType)cast.ResultType.EdmType).PrimitiveTypeKind) + ")";
                 case DbFunctionExpression function when function.Function.NamespaceName == "Edm" && function.Function.Name == "IndexOf":

@@ -35,7 +35,9 @@ namespace Phonebook.Tests
         public Navegador Enviar(Dictionary<string, string> cambios, string boton, string campoArchivo = null, byte[] archivo = null)
         {
             var nombre = Nombre(boton);
-            cambios = new Dictionary<string, string>(cambios) { { nombre, Regex.Match(Html, "<input(?=[^>]*name=\"" + Regex.Escape(nombre) + "\")[^>]*value=\"([^\"]*)\"").Groups[1].Value } };
+            var m = Regex.Match(Html, "<input(?=[^>]*name=\"" + Regex.Escape(nombre) + "\")[^>]*value=\"([^\"]*)\"");
+            Assert(m.Success, "No hay boton " + boton);
+            cambios = new Dictionary<string, string>(cambios) { { nombre, m.Groups[1].Value } };
             return Postback(cambios, campoArchivo, archivo);
         }
 

@@ -102,6 +102,15 @@ namespace Phonebook.Tests
             Assert.Contains("4445566", d.Texto);
             d.Evento("rbtnArea", "", Campos("rbtnBusqueda", "rbtnArea")).Enviar(Campos("ddlArea", "1"), "btnBuscarArea");
             Assert.Contains(nombre, d.Texto);
+            d.Evento("rbtnCargo", "", Campos("rbtnBusqueda", "rbtnCargo")).Enviar(Campos("ddlCargo", "1"), "bntBuscarCargo");
+            Assert.Contains(nombre, d.Texto);
+            d.Evento("rbtnUbicacion", "", Campos("rbtnBusqueda", "rbtnUbicacion")).Enviar(Campos("ddlUbicacion", "1"), "btnBuscarUbicacion");
+            Assert.Contains(nombre, d.Texto);
+            d.Enlace("Limpiar");
+            Assert.DoesNotContain(nombre, d.Texto);
+            Assert.Contains("txbCriterio", d.Html);
+            d.Enlace("Mostrar todos");
+            Assert.Contains(nombre, d.Texto);
 
             var agenda = Navegador.Ingresar("agenda", "agenda").Enviar(Campos("txbCriterio", nombre), "btnBuscar");
             Assert.Contains(nombre, agenda.Texto);
@@ -116,6 +125,20 @@ namespace Phonebook.Tests
             b.Evento("gvAgenda", "Delete$0");
             Assert.Equal("Se elimino con exito :)", b.Alerta);
             Assert.Empty(new Agenda().GetAgendasAll(nombre));
+        }
+
+        [Fact]
+        public void GrillaDeContactosPagina()
+        {
+            for (int i = 0; i < 11; i++)
+                Assert.True(new Agenda { Codigo = new Agenda().GetCodigoOfAgendaNext(), Nombre = Unico("Pagina"), Habilitado = true, IdCargo = 1, IdUbicacion = 1 }.Guardar());
+            var todos = new Agenda().GetAgendasAll();
+
+            var b = Navegador.Ingresar("admin", "admin").Get("/frmGestionAgenda.aspx");
+            Assert.DoesNotContain(todos.Last().Nombre, b.Texto);
+            b.Evento("gvAgenda", "Page$" + ((todos.Count - 1) / 10 + 1));
+            Assert.Contains(todos.Last().Nombre, b.Texto);
+            Assert.DoesNotContain(todos.First().Nombre, b.Texto);
         }
 
         [Fact]
