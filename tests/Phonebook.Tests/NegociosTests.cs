@@ -13,7 +13,8 @@ namespace Phonebook.Tests
     /// </summary>
     public class NegociosTests
     {
-        private static string Unico(string nombre)
+        /// <summary>Un nombre que ninguna otra prueba usa.</summary>
+        public static string Unico(string nombre)
         {
             return nombre + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
         }

@@ -23,11 +23,6 @@ namespace Phonebook.Tests
             return campos;
         }
 
-        private static string Unico(string nombre)
-        {
-            return nombre + " " + System.Guid.NewGuid().ToString("N").Substring(0, 6);
-        }
-
         /// <summary>El campo de texto de la fila en edicion de la grilla que muestra valor.</summary>
         private static string CampoConValor(Navegador b, string grilla, string valor)
         {
@@ -85,7 +80,7 @@ namespace Phonebook.Tests
         [Fact]
         public void ContactoNuevoConFotoSeBuscaEditaYElimina()
         {
-            var nombre = Unico("Ana Torres");
+            var nombre = NegociosTests.Unico("Ana Torres");
             var b = Navegador.Ingresar("admin", "admin").Get("/frmGestionAgenda.aspx").Enviar(Campos(), "btnNuevo");
             var codigo = Regex.Match(b.Html, "lblCodigo\">(\\d+)<").Groups[1].Value;
             Assert.Equal(new Agenda().GetCodigoOfAgendaNext(), codigo);
@@ -131,7 +126,7 @@ namespace Phonebook.Tests
         public void GrillaDeContactosPagina()
         {
             for (int i = 0; i < 11; i++)
-                Assert.True(new Agenda { Codigo = new Agenda().GetCodigoOfAgendaNext(), Nombre = Unico("Pagina"), Habilitado = true, IdCargo = 1, IdUbicacion = 1 }.Guardar());
+                Assert.True(new Agenda { Codigo = new Agenda().GetCodigoOfAgendaNext(), Nombre = NegociosTests.Unico("Pagina"), Habilitado = true, IdCargo = 1, IdUbicacion = 1 }.Guardar());
             var todos = new Agenda().GetAgendasAll();
 
             var b = Navegador.Ingresar("admin", "admin").Get("/frmGestionAgenda.aspx");
@@ -162,7 +157,7 @@ namespace Phonebook.Tests
         [InlineData("/frmGestionUsuario.aspx", "gv", "txbClave", "clave", "ddlRol", "2")]
         public void MantenimientoAgregaYEditaEnLaGrilla(string pagina, string grilla, params string[] otros)
         {
-            var nombre = Unico("Nuevo");
+            var nombre = NegociosTests.Unico("Nuevo");
             var b = Navegador.Ingresar("admin", "admin").Get(pagina);
             var codigo = Regex.Match(b.Html, "lblCodigo\">(\\d+)<").Groups[1].Value;
 
