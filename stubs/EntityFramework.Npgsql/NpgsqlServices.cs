@@ -7,7 +7,6 @@ using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Xml;
-using Npgsql;
 
 namespace EntityFramework.Npgsql
 {
