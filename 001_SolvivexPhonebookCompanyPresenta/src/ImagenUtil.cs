@@ -13,10 +13,8 @@ namespace Solvivex.Phonebook.Company.Presentacion
     {
         public static System.Drawing.Image byteArrayToImage(byte[] byteArrayIn)
         {
-            using (var ms = new MemoryStream(byteArrayIn))
-            {
-                return System.Drawing.Image.FromStream(ms);
-            }
+            // El stream queda abierto con la imagen: GDI+ lee de él mientras la imagen exista.
+            return System.Drawing.Image.FromStream(new MemoryStream(byteArrayIn));
         }
 
         public static Byte[] imageToByteArray(System.Drawing.Image imageIn)
@@ -94,7 +92,9 @@ namespace Solvivex.Phonebook.Company.Presentacion
             strBase64 = strBase64.Replace("data:image/png;base64,", "");
             Byte[] bytes = Convert.FromBase64String(strBase64);
 
-            return imageToByteArray(FixedSize(byteArrayToImage(bytes), width, height));
+            using (System.Drawing.Image image = byteArrayToImage(bytes))
+            using (System.Drawing.Image resized = FixedSize(image, width, height))
+                return imageToByteArray(resized);
         }
 
         public static System.Drawing.Image Base64strToImage(string strBase64)
@@ -113,8 +113,8 @@ namespace Solvivex.Phonebook.Company.Presentacion
             strBase64 = strBase64.Replace("data:image/png;base64,", "");
             Byte[] bytes = Convert.FromBase64String(strBase64);
 
-            System.Drawing.Image image = byteArrayToImage(bytes);
-            return FixedSize(image, width, height);
+            using (System.Drawing.Image image = byteArrayToImage(bytes))
+                return FixedSize(image, width, height);
         }
 
         public static string BytesToBase64str(Byte[] bytes)
@@ -125,12 +125,15 @@ namespace Solvivex.Phonebook.Company.Presentacion
 
         public static Byte[] ResizeByte(Byte[] data, int width, int height)
         {
-            return imageToByteArray(FixedSize(byteArrayToImage(data), width, height));
+            using (System.Drawing.Image image = byteArrayToImage(data))
+            using (System.Drawing.Image resized = FixedSize(image, width, height))
+                return imageToByteArray(resized);
         }
 
         public static System.Drawing.Image ResizeImage(Byte[] data, int width, int height)
         {
-            return FixedSize(byteArrayToImage(data), width, height);
+            using (System.Drawing.Image image = byteArrayToImage(data))
+                return FixedSize(image, width, height);
         }
 
         public static System.Drawing.Image CropImageToCircleImage(System.Drawing.Image imgSource)
@@ -166,6 +169,7 @@ namespace Solvivex.Phonebook.Company.Presentacion
                 p.Alignment = System.Drawing.Drawing2D.PenAlignment.Center;
                 p.Width = 2;
                 g.DrawEllipse(p, x, y, Layer.Width, Layer.Height);
+                p.Dispose();
                 g.Dispose();
                 return Base;
             }
@@ -184,7 +188,8 @@ namespace Solvivex.Phonebook.Company.Presentacion
                 Pen p = new Pen(Color.White);
                 p.Alignment = System.Drawing.Drawing2D.PenAlignment.Center;
                 p.Width = 2;
-                g.DrawEllipse(p, x, y, Layer.Width, Layer.Height);
+                g.DrawEllipse(p, x, y, ancho, alto);
+                p.Dispose();
                 g.Dispose();
                 return Base;
             }

@@ -49,8 +49,8 @@ namespace Solvivex.Phonebook.Company.Presentacion
                     mnuSubMenuItem.ToolTip = acceso.Descripcion;
                     mnuSubMenuItem.NavigateUrl = !String.IsNullOrEmpty(acceso.URL) ? acceso.URL : string.Empty;
 
-                    mnuMenuItem.Selected = acceso.Clic;
-                    mnuMenuItem.Checked = acceso.Clic;
+                    mnuSubMenuItem.Selected = acceso.Clic;
+                    mnuSubMenuItem.Checked = acceso.Clic;
                     mnuMenuItem.ChildNodes.Add(mnuSubMenuItem);
 
                     AddMenuItem(ref mnuSubMenuItem, lista);

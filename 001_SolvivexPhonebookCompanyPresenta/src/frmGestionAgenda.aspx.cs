@@ -408,10 +408,12 @@ namespace Solvivex.Phonebook.Company.Presentacion
             if (fuFoto.HasFile)
             {
                 //get a Bitmap
-                System.Drawing.Image bmp = ImagenUtil.ResizeImage(fuFoto.FileBytes, 160, 160);
-                string path = Server.MapPath(getImagenRuta(codigo));
+                using (System.Drawing.Image bmp = ImagenUtil.ResizeImage(fuFoto.FileBytes, 160, 160))
+                {
+                    string path = Server.MapPath(getImagenRuta(codigo));
 
-                bmp.Save(path, ImageFormat.Jpeg);
+                    bmp.Save(path, ImageFormat.Jpeg);
+                }
             }
         }
 
@@ -424,23 +426,24 @@ namespace Solvivex.Phonebook.Company.Presentacion
             if (fuImagen.HasFile)
             {
                 //get a Bitmap
-                System.Drawing.Image bmp = ImagenUtil.ResizeImage(fuImagen.FileBytes, 160, 160);
-
-                if (!getImagenRuta(ref fuImagen, codigo).Equals("img/usuario.png"))
+                using (System.Drawing.Image bmp = ImagenUtil.ResizeImage(fuImagen.FileBytes, 160, 160))
                 {
-                    string path = Server.MapPath(getImagenRuta(ref  fuImagen, codigo));
-
-                    if (!IsRutaEnCarpetaImg(path))
+                    if (!getImagenRuta(ref fuImagen, codigo).Equals("img/usuario.png"))
                     {
-                        return false;
-                    }
+                        string path = Server.MapPath(getImagenRuta(ref  fuImagen, codigo));
 
-                    if (File.Exists(path))
-                    {
-                        File.Delete(path);
+                        if (!IsRutaEnCarpetaImg(path))
+                        {
+                            return false;
+                        }
+
+                        if (File.Exists(path))
+                        {
+                            File.Delete(path);
+                        }
+                        bmp.Save(path, ImageFormat.Jpeg);
+                        return true;
                     }
-                    bmp.Save(path, ImageFormat.Jpeg);
-                    return true;
                 }
             }
             return false;
@@ -595,6 +598,11 @@ namespace Solvivex.Phonebook.Company.Presentacion
         {
             try
             {
+                if (!Utilitario.IsTienePermiso(AppRelativeVirtualPath))
+                {
+                    Bloquear();
+                    return;
+                }
                 if (IsValidarDatos()) //Evalúa si esta correctos los datos para guardar
                 {
                     if (Guardar()) //Evalúa si se puedo guardar
@@ -665,7 +673,7 @@ namespace Solvivex.Phonebook.Company.Presentacion
             try
             {
                 gvAgenda.PageIndex = e.NewPageIndex;
-                LoadGvAgendaAll();
+                LoadGvAgendaAll(txbBuscar.Text);
             }
             catch (Exception ex)
             {
@@ -682,6 +690,11 @@ namespace Solvivex.Phonebook.Company.Presentacion
         {
             try
             {
+                if (!Utilitario.IsTienePermiso(AppRelativeVirtualPath))
+                {
+                    Bloquear();
+                    return;
+                }
                 int idAgenda = Convert.ToInt32(e.Values["IdAgenda"].ToString());
                 if (Eliminar(idAgenda))
                 {
@@ -708,6 +721,11 @@ namespace Solvivex.Phonebook.Company.Presentacion
         {
             try
             {
+                if (!Utilitario.IsTienePermiso(AppRelativeVirtualPath))
+                {
+                    Bloquear();
+                    return;
+                }
                 //Recupera los datos
                 int idAgenda = Convert.ToInt32(e.NewValues["IdAgenda"].ToString());
                 string codigo = e.NewValues["Codigo"].ToString();

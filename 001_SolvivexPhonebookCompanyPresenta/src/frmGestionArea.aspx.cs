@@ -113,6 +113,11 @@ namespace Solvivex.Phonebook.Company.Presentacion
         {
             try
             {
+                if (!Utilitario.IsTienePermiso(AppRelativeVirtualPath))
+                {
+                    Bloquear();
+                    return;
+                }
                 if (ValidarDatos())
                 {
                     if (Guardar())
@@ -166,6 +171,11 @@ namespace Solvivex.Phonebook.Company.Presentacion
         {
             try
             {
+                if (!Utilitario.IsTienePermiso(AppRelativeVirtualPath))
+                {
+                    Bloquear();
+                    return;
+                }
                 string descripcion = !string.IsNullOrWhiteSpace(e.NewValues["Descripcion"].ToString()) ? e.NewValues["Descripcion"].ToString() : string.Empty;
                 if (!string.IsNullOrWhiteSpace(descripcion))
                 {

@@ -42,7 +42,7 @@ CREATE TABLE "Rol" (
 CREATE TABLE "Usuario" (
     "IdUsuario" serial PRIMARY KEY,
     "Nombre" varchar(50) NOT NULL,
-    "Clave" varchar(50) NOT NULL,
+    "Clave" varchar(100) NOT NULL,
     "Disponible" boolean NOT NULL,
     "IdRol" smallint NOT NULL REFERENCES "Rol"
 );
@@ -90,9 +90,10 @@ $$ LANGUAGE sql STABLE;
 -- Datos iniciales
 INSERT INTO "Rol" ("Descripcion") VALUES ('ADMINISTRADOR'), ('AGENDA');
 
+-- Clave: sal y hash PBKDF2-SHA256 de 'admin' y de 'agenda' (Usuario.HashClave).
 INSERT INTO "Usuario" ("Nombre", "Clave", "Disponible", "IdRol") VALUES
-    ('admin', 'admin', true, 1),
-    ('agenda', 'agenda', true, 2);
+    ('admin', 'wLMmr0PrDXe3sx5+EKAsgA==:DhBxK5YtfMFFvh0jPYfum6rlCoZo1MM+ToCTg0oE5CM=', true, 1),
+    ('agenda', 'hDHydYo9PmGXkUqzi0Q3aQ==:bcQ9u0/BDLdCbcyjrPZE4hH9sKLtZu0F5VccPl40284=', true, 2);
 
 INSERT INTO "Acceso" ("Codigo", "Nombre", "Descripcion", "Icono", "Posicion", "URL", "Habilitado", "Clic", "AccesoRoot") VALUES
     ('01', 'Agenda', 'Directorio de la empresa', '', 1, '', true, false, '01'),

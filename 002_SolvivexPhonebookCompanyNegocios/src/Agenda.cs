@@ -220,14 +220,15 @@ namespace Solvivex.Phonebook.Company.Negocios
         /// </summary>
         public string GetCodigoOfAgendaNext()
         {
-            db = new dbPhonebookCompanyEntities();
+            using (db = new dbPhonebookCompanyEntities())
+            {
+                // Only the first of the five rows taken is used.
+                var agenda = db.Agenda.OrderByDescending(a => a.Codigo).Take(5).ToList();
 
-            // Only the first of the five rows taken is used.
-            var agenda = db.Agenda.OrderByDescending(a => a.Codigo).Take(5).ToList();
-
-            if (agenda != null && agenda.Count > 0)
-                return (Convert.ToInt32(agenda[0].Codigo) + 1).ToString();
-            return string.Empty;
+                if (agenda != null && agenda.Count > 0)
+                    return (Convert.ToInt32(agenda[0].Codigo) + 1).ToString();
+                return string.Empty;
+            }
         }
 
         /// <summary>

@@ -51,9 +51,10 @@ namespace Solvivex.Phonebook.Company.Negocios
 
         public List<Area> GetAll()
         {
-            db = new dbPhonebookCompanyEntities();
-
-            return db.Area.ToList();
+            using (db = new dbPhonebookCompanyEntities())
+            {
+                return db.Area.ToList();
+            }
         }
 
         /// <summary>
@@ -63,13 +64,14 @@ namespace Solvivex.Phonebook.Company.Negocios
         /// </summary>
         public string GetCodigoOfAreaNext()
         {
-            db = new dbPhonebookCompanyEntities();
+            using (db = new dbPhonebookCompanyEntities())
+            {
+                var area = db.Area.OrderByDescending(a => a.Codigo).Take(5).ToList();
 
-            var area = db.Area.OrderByDescending(a => a.Codigo).Take(5).ToList();
-
-            if (area != null && area.Count > 0)
-                return (Convert.ToInt32(area[0].Codigo) + 1000).ToString().PadLeft(5, '0');
-            return "01000";
+                if (area != null && area.Count > 0)
+                    return (Convert.ToInt32(area[0].Codigo) + 1000).ToString().PadLeft(5, '0');
+                return "01000";
+            }
         }
     }
 

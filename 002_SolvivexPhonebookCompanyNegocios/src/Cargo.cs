@@ -60,9 +60,10 @@ namespace Solvivex.Phonebook.Company.Negocios
 
         public List<Cargo> GetListCargoOfIdArea(int id)
         {
-            db = new dbPhonebookCompanyEntities();
-
-            return db.Cargo.Where(c => c.IdArea == id).ToList();
+            using (db = new dbPhonebookCompanyEntities())
+            {
+                return db.Cargo.Where(c => c.IdArea == id).ToList();
+            }
         }
 
         /// <summary>
@@ -71,13 +72,14 @@ namespace Solvivex.Phonebook.Company.Negocios
         /// </summary>
         public string GetCodigoOfCargoNext()
         {
-            db = new dbPhonebookCompanyEntities();
+            using (db = new dbPhonebookCompanyEntities())
+            {
+                var cargo = db.Cargo.OrderByDescending(a => a.Codigo).Take(5).ToList();
 
-            var cargo = db.Cargo.OrderByDescending(a => a.Codigo).Take(5).ToList();
-
-            if (cargo != null && cargo.Count > 0)
-                return (Convert.ToInt32(cargo[0].Codigo) + 10).ToString().PadLeft(5, '0');
-            return "01010";
+                if (cargo != null && cargo.Count > 0)
+                    return (Convert.ToInt32(cargo[0].Codigo) + 10).ToString().PadLeft(5, '0');
+                return "01010";
+            }
         }
 
         /// <summary>

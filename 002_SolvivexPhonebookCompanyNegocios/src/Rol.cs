@@ -62,17 +62,19 @@ namespace Solvivex.Phonebook.Company.Negocios
 
         public bool IsRolTienePermiso(short id, string url)
         {
-            db = new dbPhonebookCompanyEntities();
-            Rol rol = db.Rol
-                .FirstOrDefault(r => r.IdRol == id);
-            if (rol != null)
+            using (db = new dbPhonebookCompanyEntities())
             {
-                if (rol.Acceso.Where(r => r.URL.Equals(url)).ToList().Count > 0)
-                    return true;
-                else return false;
+                Rol rol = db.Rol
+                    .FirstOrDefault(r => r.IdRol == id);
+                if (rol != null)
+                {
+                    if (rol.Acceso.Where(r => r.URL.Equals(url)).ToList().Count > 0)
+                        return true;
+                    else return false;
                 
+                }
+                return false;
             }
-            return false;
         }
 
         public List<Rol> GetAll()

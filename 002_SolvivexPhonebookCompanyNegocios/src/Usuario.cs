@@ -2,6 +2,7 @@ using System;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
 
 namespace Solvivex.Phonebook.Company.Negocios
 {
@@ -34,7 +35,7 @@ namespace Solvivex.Phonebook.Company.Negocios
                     if (user != null)
                     {
                         user.Nombre = Nombre;
-                        user.Clave = Clave;
+                        user.Clave = Clave == user.Clave ? Clave : HashClave(Clave);
                         user.Disponible = Disponible;
                         user.IdRol = IdRol;
                         return (db.SaveChanges() > 0) ? true : false;
@@ -77,6 +78,7 @@ namespace Solvivex.Phonebook.Company.Negocios
             {
                 using (db = new dbPhonebookCompanyEntities())
                 {
+                    Clave = HashClave(Clave);
                     db.Usuario.Add(this);
                     if (db.SaveChanges() > 0)
                         return true;
@@ -99,23 +101,43 @@ namespace Solvivex.Phonebook.Company.Negocios
 
         public short getIdRol(String login)
         {
-            db = new dbPhonebookCompanyEntities();
-            Usuario user = db.Usuario.FirstOrDefault(u => u.Nombre.Equals(login));
-            if (user != null)
-                return user.IdRol;
-            return 0;
+            using (db = new dbPhonebookCompanyEntities())
+            {
+                Usuario user = db.Usuario.FirstOrDefault(u => u.Nombre.Equals(login));
+                if (user != null)
+                    return user.IdRol;
+                return 0;
+            }
         }
 
         //Metodo para autenticar un usuario
         public bool Autenticar()
         {
-            db = new dbPhonebookCompanyEntities();
-            Usuario usuario = db.Usuario
-                .FirstOrDefault(u => u.Nombre.Equals(Nombre) && u.Clave.Equals(Clave) && u.Disponible==true);
-            if (usuario != null)
-                return true;
-            else
-                return false;
+            using (db = new dbPhonebookCompanyEntities())
+            {
+                Usuario usuario = db.Usuario
+                    .FirstOrDefault(u => u.Nombre.Equals(Nombre) && u.Disponible==true);
+                if (usuario != null && usuario.Clave == HashClave(Clave, usuario.Clave))
+                    return true;
+                else
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// The stored Clave is "salt:hash", both Base64, the hash being PBKDF2 with SHA-256. With
+        /// no stored value a new random salt is taken; with one, its salt is reused so that the
+        /// results compare.
+        /// </summary>
+        private static string HashClave(string clave, string guardada = null)
+        {
+            string[] partes = (guardada ?? string.Empty).Split(':');
+            byte[] sal = partes.Length == 2 ? Convert.FromBase64String(partes[0]) : new byte[16];
+            if (partes.Length != 2)
+                using (var rng = RandomNumberGenerator.Create())
+                    rng.GetBytes(sal);
+            using (var pbkdf2 = new Rfc2898DeriveBytes(clave ?? string.Empty, sal, 100000, HashAlgorithmName.SHA256))
+                return Convert.ToBase64String(sal) + ":" + Convert.ToBase64String(pbkdf2.GetBytes(32));
         }
 
         public static Usuario getUsuario(String login)

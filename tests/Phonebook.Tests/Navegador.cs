@@ -108,7 +108,7 @@ namespace Phonebook.Tests
                 if (!a.ContainsKey("name") || a.ContainsKey("disabled") || new[] { "submit", "button", "image", "file" }.Contains(tipo)
                     || ((tipo == "checkbox" || tipo == "radio") && !a.ContainsKey("checked")))
                     continue;
-                campos.Add(new KeyValuePair<string, string>(a["name"], a.ContainsKey("value") ? a["value"] : "on"));
+                campos.Add(new KeyValuePair<string, string>(a["name"], a.ContainsKey("value") ? a["value"] : tipo == "checkbox" || tipo == "radio" ? "on" : ""));
             }
             foreach (Match select in Regex.Matches(Html, "<select[^>]*name=\"([^\"]*)\"[^>]*>(.*?)</select>", RegexOptions.Singleline))
             {

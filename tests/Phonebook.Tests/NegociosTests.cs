@@ -160,9 +160,14 @@ namespace Phonebook.Tests
 
             var usuario = new Usuario { Nombre = Unico("user"), Clave = "a", Disponible = true, IdRol = rol.IdRol };
             Assert.True(usuario.Guardar());
+            Assert.NotEqual("a", Usuario.getUsuario(usuario.Nombre).Clave);
             Assert.Equal(rol.IdRol, new Usuario().getIdRol(usuario.Nombre));
             Assert.True(new Usuario { IdUsuario = usuario.IdUsuario, Nombre = usuario.Nombre, Clave = "b", Disponible = true, IdRol = 1 }.Modificar());
             Assert.True(new Usuario { Nombre = usuario.Nombre, Clave = "b" }.Autenticar());
+            // La grilla devuelve la clave guardada tal cual: la clave sigue siendo la misma.
+            Assert.True(new Usuario { IdUsuario = usuario.IdUsuario, Nombre = usuario.Nombre + " B", Clave = Usuario.getUsuario(usuario.Nombre).Clave, Disponible = true, IdRol = 1 }.Modificar());
+            Assert.True(new Usuario { Nombre = usuario.Nombre + " B", Clave = "b" }.Autenticar());
+            usuario.Nombre += " B";
             Assert.Equal("ADMINISTRADOR", Usuario.getUsuario(usuario.Nombre).Rol.Descripcion);
             Assert.True(new Usuario().Eliminar(usuario.IdUsuario));
             Assert.Equal(0, new Usuario().getIdRol(usuario.Nombre));

@@ -75,6 +75,19 @@ namespace Phonebook.Tests
 
             b.Get("/frmGestionArea.aspx");
             Assert.DoesNotContain("txbNombre", b.Html);
+
+            // Con el acceso quitado mientras la pagina esta abierta, guardar ya no pasa.
+            var rol = new Rol { Descripcion = NegociosTests.Unico("Rol") };
+            Assert.True(rol.Guardar());
+            var cargos = new List<Acceso> { new Acceso().getAcceso().Single(a => a.URL == "~/frmGestionCargo.aspx") };
+            Assert.True(new ctrlAcceso { Rol = rol, ListaAccesoAsociados = cargos, ListaAccesoDisponibles = new List<Acceso>() }.Actualizar());
+            var usuario = new Usuario { Nombre = NegociosTests.Unico("user"), Clave = "x", Disponible = true, IdRol = rol.IdRol };
+            Assert.True(usuario.Guardar());
+            var c = Navegador.Ingresar(usuario.Nombre, "x").Get("/frmGestionCargo.aspx");
+            Assert.True(new ctrlAcceso { Rol = rol, ListaAccesoAsociados = new List<Acceso>(), ListaAccesoDisponibles = cargos }.Actualizar());
+            var nombre = NegociosTests.Unico("Cargo");
+            c.Enviar(Campos("txbNombre", nombre, "ddlArea", "1"), "btnGuardar");
+            Assert.DoesNotContain(nombre, new Cargo().GetAll().Select(x => x.Descripcion));
         }
 
         [Fact]
@@ -125,8 +138,9 @@ namespace Phonebook.Tests
         [Fact]
         public void GrillaDeContactosPagina()
         {
+            var prefijo = NegociosTests.Unico("Pagina");
             for (int i = 0; i < 11; i++)
-                Assert.True(new Agenda { Codigo = new Agenda().GetCodigoOfAgendaNext(), Nombre = NegociosTests.Unico("Pagina"), Habilitado = true, IdCargo = 1, IdUbicacion = 1 }.Guardar());
+                Assert.True(new Agenda { Codigo = new Agenda().GetCodigoOfAgendaNext(), Nombre = prefijo + " " + i.ToString("00"), Habilitado = true, IdCargo = 1, IdUbicacion = 1 }.Guardar());
             var todos = new Agenda().GetAgendasAll();
 
             var b = Navegador.Ingresar("admin", "admin").Get("/frmGestionAgenda.aspx");
@@ -134,6 +148,11 @@ namespace Phonebook.Tests
             b.Evento("gvAgenda", "Page$" + ((todos.Count - 1) / 10 + 1));
             Assert.Contains(todos.Last().Nombre, b.Texto);
             Assert.DoesNotContain(todos.First().Nombre, b.Texto);
+
+            // Con una busqueda, la otra pagina sigue filtrada: solo queda el contacto 11.
+            var f = Navegador.Ingresar("admin", "admin").Get("/frmGestionAgenda.aspx").Enviar(Campos("txbBuscar", prefijo), "btnBuscar").Evento("gvAgenda", "Page$2");
+            Assert.Contains(prefijo + " 10", f.Texto);
+            Assert.Single(Regex.Matches(f.Html, "Edit\\$"));
         }
 
         [Fact]
