@@ -132,8 +132,10 @@ namespace Solvivex.Phonebook.Company.Negocios
         private static string HashClave(string clave, string guardada = null)
         {
             string[] partes = (guardada ?? string.Empty).Split(':');
-            byte[] sal = partes.Length == 2 ? Convert.FromBase64String(partes[0]) : new byte[16];
-            if (partes.Length != 2)
+            byte[] sal = new byte[16];
+            if (partes.Length == 2)
+                sal = Convert.FromBase64String(partes[0]);
+            else
                 using (var rng = RandomNumberGenerator.Create())
                     rng.GetBytes(sal);
             using (var pbkdf2 = new Rfc2898DeriveBytes(clave ?? string.Empty, sal, 100000, HashAlgorithmName.SHA256))
