@@ -11,6 +11,6 @@ fi
 if [ -z "$(psql_pg -c "SELECT 1 FROM pg_database WHERE datname = 'dbPhonebookCompany'")" ]; then
   runuser -u postgres -- createdb -O phonebook dbPhonebookCompany
   PGPASSWORD=phonebook psql -h 127.0.0.1 -U phonebook -d dbPhonebookCompany -v ON_ERROR_STOP=1 -q \
-    -f 002_SolvivexPhonebookCompanyNegocios/db/dbPhonebookCompany.sql
+    -f Solvivex.Phonebook.Company.Negocios/db/dbPhonebookCompany.sql
   echo "Base dbPhonebookCompany creada"
 fi

@@ -5,8 +5,8 @@ set -euo pipefail
 cd "$(dirname "$0")/.."
 PORT=${PHONEBOOK_PORT:-8080}
 FCGI_PORT=${PHONEBOOK_FCGI_PORT:-9000}
-WEBROOT=$PWD/001_SolvivexPhonebookCompanyPresenta/src
-[ -f "$WEBROOT/bin/Solvivex.Phonebook.Company.Presentacion.dll" ] || dotnet build -v q 001_SolvivexPhonebookCompanyPresenta
+WEBROOT=$PWD/Solvivex.Phonebook.Company.Presentacion/src
+[ -f "$WEBROOT/bin/Solvivex.Phonebook.Company.Presentacion.dll" ] || dotnet build -v q Solvivex.Phonebook.Company.Presentacion
 scripts/db.sh
 sed -e "s|@PORT@|$PORT|; s|@FCGI_PORT@|$FCGI_PORT|; s|@WEBROOT@|$WEBROOT|" scripts/nginx.conf > /tmp/phonebook-nginx.conf
 fastcgi-mono-server4 --applications=/:"$WEBROOT" --socket=tcp:127.0.0.1:"$FCGI_PORT" &
