@@ -41,10 +41,10 @@ namespace Solvivex.Phonebook.Company.Presentacion
         {
             foreach (var acceso in lista)
             {
-                if (acceso.AccesoRoot.ToString().Equals(mnuMenuItem.Value) && (!acceso.Codigo.ToString().Equals(acceso.AccesoRoot.ToString())))
+                if (acceso.AccesoRoot.Equals(mnuMenuItem.Value) && (!acceso.Codigo.Equals(acceso.AccesoRoot)))
                 {
                     TreeNode mnuSubMenuItem = new TreeNode();
-                    mnuSubMenuItem.Value = acceso.Codigo.ToString();
+                    mnuSubMenuItem.Value = acceso.Codigo;
                     mnuSubMenuItem.Text = acceso.Nombre;
                     mnuSubMenuItem.ToolTip = acceso.Descripcion;
                     mnuSubMenuItem.NavigateUrl = !String.IsNullOrEmpty(acceso.URL) ? acceso.URL : string.Empty;
